@@ -16,7 +16,7 @@ namespace XamExCommon.Droid
 
         public void Show(string message, XamExCommon.UI.Toast.Length length)
         {
-            Android.Widget.ToastLength duration = (length == XamExCommon.UI.Toast.Length.Short) ? Android.Widget.ToastLength.Long : Android.Widget.ToastLength.Short;
+            Android.Widget.ToastLength duration = (length == XamExCommon.UI.Toast.Length.Short) ? Android.Widget.ToastLength.Short : Android.Widget.ToastLength.Long;
             Android.Widget.Toast.MakeText(context, message, duration).Show();
         }
     }

@@ -13,6 +13,8 @@ using Android.Telephony;
 
 namespace XamExCommon.Droid.Infrastructure
 {
+    using Toast = Android.Widget.Toast;
+
     public class ExternalActions : Contracts.IExternalActions
     {
         public void CallNumber(string number)

@@ -15,7 +15,7 @@ namespace XamExCommon.Droid.Infrastructure
             Paint paint = new Paint();
             string customFontType = null;
 
-            Typeface font = Typeface.Create(customFontType, attribute);
+            Typeface font = Typeface.Create(customFontType, (TypefaceStyle)attribute);
             paint.SetTypeface(font);
             paint.TextSize = fontSize;
 

@@ -35,6 +35,11 @@ namespace XamExCommon.Droid.UI.Controls
             }
 
             base.OnElementChanged(e);
+
+            if (e.NewElement != null)
+            {
+                OnElementPropertyChanged(this, new PropertyChangedEventArgs(HtmlLabel.HtmlTextProperty.PropertyName));
+            }
         }
 
         public override SizeRequest GetDesiredSize(int widthConstraint, int heightConstraint)

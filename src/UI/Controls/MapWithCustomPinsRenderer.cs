@@ -36,6 +36,7 @@ namespace XamExCommon.Droid.UI.Controls
             if (e.NewElement != null)
             {
                 var myMap = (MapWithCustomPins) e.NewElement;
+                shouldUpdatePins = myMap.CustomPins != null;
                 Control.GetMapAsync(this);
             }
         }

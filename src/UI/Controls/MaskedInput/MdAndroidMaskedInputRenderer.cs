@@ -87,6 +87,7 @@ namespace XamExCommon.Droid.UI.Controls.MaskedInput
                 ((ViewGroup)editText.Parent).LayoutParameters = params1;
                 
                 SetEnabled(mdAndroidMaskedInput.IsEnabled);
+                ReloadAndroidBackground();
             }
             base.OnElementChanged(e);
         }
@@ -268,7 +269,7 @@ namespace XamExCommon.Droid.UI.Controls.MaskedInput
                 SetEnabled(mdAndroidMaskedInput.IsEnabled);
             }
 
-            if (e.PropertyName == nameof(MdAndroidMaskedInput.ColorControllNormal) || e.PropertyName == nameof(MdAndroidMaskedInput.ColorControlActivated))
+            if (e.PropertyName == nameof(MdAndroidMaskedInput.ColorControllNormal) || e.PropertyName == nameof(MdAndroidMaskedInput.ColorControllActivated))
             {
                 ReloadAndroidBackground();
             }

@@ -238,7 +238,7 @@ namespace XamlExCommon.Droid.UI.Controls
             {
                 SetEnabled(mdAndroidInput.IsEnabled);
             }
-            if (e.PropertyName == "ColorControllNormal" || e.PropertyName == "ColorControlActivated")
+            if (e.PropertyName == "ColorControllNormal" || e.PropertyName == "ColorControllActivated")
             {
                 ReloadAndroidBackground();
             }

@@ -1,0 +1,7 @@
+namespace XamExCommon.UI
+{
+    public interface IToastable
+    {
+        void Show(string message, Toast.Length length);
+    }
+}

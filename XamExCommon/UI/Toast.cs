@@ -1,0 +1,11 @@
+namespace XamExCommon.UI
+{
+    public static class Toast
+    {
+        public enum Length
+        {
+            Short,
+            Long
+        }
+    }
+}
