@@ -19,13 +19,17 @@ namespace XamExCommon.Example
 {
     /// <summary>
     /// Starts the app, shows a page holding one of each control and calls each service once,
-    /// printing a line for each.
+    /// printing a line for each; with the argument "close" it closes itself at once.
     /// </summary>
     public static class Program
     {
-        public static int Main()
+        public static int Main(string[] args)
         {
             var activity = MainActivity.Launch();
+            if (args.Contains("close"))
+            {
+                new LifeCycleManager(SimpleContainer.Container.Instance.Resolve<ILocalize>()).CloseSelf();
+            }
             ShowPage(activity);
             CallServices(activity);
             return 0;
@@ -37,7 +41,7 @@ namespace XamExCommon.Example
             MaterialEffects.SetHasShadow(button, true);
             var pins = new List<CustomPin>
             {
-                new CustomPin { Pin = new Pin { Label = "Office", Address = "Main street 1", Position = new Position(50.08, 14.42) }, ImageName = "Logo.png" }
+                new CustomPin { Pin = new Pin { Label = "Office", Address = "Main street 1", Position = new Position(50.08, 14.42) }, ImageName = "logo" }
             };
             var page = new ContentPage
             {
@@ -74,27 +78,21 @@ namespace XamExCommon.Example
 
         private static string Describe(AView view)
         {
-            switch (view)
+            switch ((view as ViewGroup)?.GetChildAt(0))
             {
-                case ViewGroup group when group.ChildCount > 0 && group.GetChildAt(0) is FrameLayout frame && frame.GetChildAt(0) is TextView label:
-                    return "text \"" + label.Text + "\", size " + label.TextSize;
-                case ViewGroup group when group.ChildCount > 0 && group.GetChildAt(0) is Google.Android.Material.TextField.TextInputLayout input:
+                case FrameLayout frame when frame.GetChildAt(0) is TextView label:
+                    return "text \"" + label.Text + "\"";
+                case Google.Android.Material.TextField.TextInputLayout input:
                     return "hint \"" + input.Hint + "\", text \"" + input.EditText.Text + "\"";
-                case ViewGroup group when group.ChildCount > 0 && group.GetChildAt(0) is Android.Webkit.WebView web:
+                case Android.Webkit.WebView web:
                     return "multiple windows " + web.Settings.SupportMultipleWindows() + ", zoom " + web.Settings.SupportZoom();
-                case ViewGroup group when group.ChildCount > 0 && group.GetChildAt(0) is Android.Widget.Button native:
+                case Android.Widget.Button native:
                     return "ellipsize " + native.Ellipsize + ", shadow animator " + (native.StateListAnimator != null);
-                case ViewGroup group when group.ChildCount > 0 && group.GetChildAt(0) is Android.Gms.Maps.MapView map:
+                case Android.Gms.Maps.MapView map:
                     return "markers " + string.Join(", ", map.Map.Markers.Select(marker => marker.Title + " at " + marker.Position.Latitude + "/" + marker.Position.Longitude));
-                case AView plain when plain.Background?.ResourceId > 0:
-                    return "background from drawable resource 0x" + plain.Background.ResourceId.ToString("x") + ", layer " + plain.LayerType;
-                case AView plain when plain.Background is RippleDrawable:
-                    return "ripple background";
-                case AView plain when plain.Background is GradientDrawable shape:
-                    return "rounded background, radius " + shape.CornerRadius + " px, stroke " + shape.StrokeWidth + " px";
-                default:
-                    return "shown";
             }
+            Drawable background = view.Background;
+            return background == null ? "shown" : background.GetType().Name + (background.ResourceId > 0 ? " from resource 0x" + background.ResourceId.ToString("x") : "");
         }
 
         private static void CallServices(MainActivity activity)

@@ -18,7 +18,7 @@ namespace Android.Gms.Maps
         {
         }
 
-        // Stand-in: the view's one map, the one that GetMapAsync hands out.
+        // Stand-in: the map that GetMapAsync hands out.
         public GoogleMap Map { get; } = new GoogleMap();
 
         public void GetMapAsync(IOnMapReadyCallback callback) => callback.OnMapReady(Map);

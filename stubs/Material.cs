@@ -12,8 +12,6 @@ namespace Google.Android.Material.TextField
     public class TextInputLayout : LinearLayout
     {
         private readonly FrameLayout inputFrame;
-        private string error;
-        private string helperText;
 
         public TextInputLayout(Context context, IAttributeSet attrs) : base(context, attrs)
         {
@@ -26,30 +24,8 @@ namespace Google.Android.Material.TextField
         public string Hint { get; set; }
         public bool ErrorEnabled { get; set; }
         public bool HelperTextEnabled { get; set; }
-
-        // Shown only while error is enabled; a non-empty error enables it.
-        public string Error
-        {
-            get => ErrorEnabled ? error : null;
-
-            set
-            {
-                ErrorEnabled |= !string.IsNullOrEmpty(value);
-                error = value;
-            }
-        }
-
-        // Shown only while helper text is enabled; a non-empty helper text enables it.
-        public string HelperText
-        {
-            get => HelperTextEnabled ? helperText : null;
-
-            set
-            {
-                HelperTextEnabled |= !string.IsNullOrEmpty(value);
-                helperText = value;
-            }
-        }
+        public string Error { get; set; }
+        public string HelperText { get; set; }
 
         // Stand-in: the colour list given to SetHelperTextColor.
         public ColorStateList HelperTextColor { get; private set; }
@@ -58,10 +34,10 @@ namespace Google.Android.Material.TextField
 
         public override void AddView(View child, int index, ViewGroup.LayoutParams @params)
         {
-            if (child is EditText editText && inputFrame != null)
+            if (child is EditText editText)
             {
                 EditText = editText;
-                inputFrame.AddView(child, new FrameLayout.LayoutParams(LayoutParams.MatchParent, LayoutParams.WrapContent));
+                inputFrame.AddView(child, @params);
                 return;
             }
 

@@ -24,8 +24,7 @@ namespace Android.Content
 
         public static Intent LastStartedIntent { get; set; }
 
-        // The app's own files folder, which the runtime names in HOME as Xamarin.Android does;
-        // .NET keeps the personal folder (Documents) inside it.
+        // HOME is the app's files folder, as on Xamarin.Android; the personal folder is inside it.
         static Context()
         {
             string home = Path.Combine(Path.GetTempPath(), "android-device", AppPackage.Name, "files");
@@ -129,12 +128,6 @@ namespace Android.Content
         public List<string> Schemes { get; } = new List<string>();
         public List<string> Types { get; } = new List<string>();
 
-        public void AddAction(string action) => Actions.Add(action);
-
-        public void AddDataScheme(string scheme) => Schemes.Add(scheme);
-
-        public void AddDataType(string type) => Types.Add(type);
-
         internal bool Matches(Intent intent)
             => Actions.Contains(intent.Action)
                 && (intent.Data == null ? Schemes.Count == 0 : Schemes.Contains(intent.Data.Scheme))
@@ -143,7 +136,7 @@ namespace Android.Content
 
     internal static class AppPackage
     {
-        internal static readonly XNamespace Android = "http://schemas.android.com/apk/res/android";
+        private static readonly XNamespace Android = "http://schemas.android.com/apk/res/android";
 
         private static readonly Lazy<XElement> manifest = new Lazy<XElement>(() =>
         {
@@ -202,10 +195,10 @@ namespace Android.Content.PM
 
         public static List<ResolveInfo> InstalledActivities { get; set; } = new List<ResolveInfo>
         {
-            Activity("com.android.dialer.DialtactsActivity", Intent.ActionDial, null, "tel"),
-            Activity("com.android.browser.BrowserActivity", Intent.ActionView, null, "http", "https", "file"),
-            Activity("com.android.browser.BrowserActivity", Intent.ActionView, "text/html", "file"),
-            Activity("com.android.email.activity.ComposeActivityEmail", Intent.ActionSend, "message/rfc822")
+            Activity("com.android.dialer.DialtactsActivity", Intent.ActionDial, new string[0], "tel"),
+            Activity("com.android.browser.BrowserActivity", Intent.ActionView, new string[0], "http", "https", "file"),
+            Activity("com.android.browser.BrowserActivity", Intent.ActionView, new[] { "text/html" }, "file"),
+            Activity("com.android.email.activity.ComposeActivityEmail", Intent.ActionSend, new[] { "message/rfc822" })
         };
 
         // The meta-data comes only when asked for.
@@ -215,16 +208,11 @@ namespace Android.Content.PM
         public virtual IList<ResolveInfo> QueryIntentActivities(Intent intent, PackageInfoFlags flags)
             => InstalledActivities.Where(info => info.Filter != null && info.Filter.Matches(intent)).ToList();
 
-        private static ResolveInfo Activity(string name, string action, string type, params string[] schemes)
+        private static ResolveInfo Activity(string name, string action, string[] types, params string[] schemes)
         {
-            var filter = new IntentFilter();
-            filter.AddAction(action);
+            var filter = new IntentFilter { Actions = { action } };
             filter.Schemes.AddRange(schemes);
-            if (type != null)
-            {
-                filter.AddDataType(type);
-            }
-
+            filter.Types.AddRange(types);
             return new ResolveInfo { ActivityInfo = new ActivityInfo { Name = name }, Filter = filter };
         }
     }
@@ -251,12 +239,10 @@ namespace Android.Content.Res
             return index < 0 ? 0 : 0x7f000000 | (type + 1) << 16 | (index + 1);
         }
 
+        // An XML drawable (a <shape>) comes as a plain GradientDrawable, an image as a BitmapDrawable.
         public Drawable GetDrawable(int id)
         {
-            string path = GetPath(id);
-            Drawable drawable = path.EndsWith(".xml")
-                ? GradientDrawable.FromShape(XDocument.Load(path).Root, DisplayMetrics.Density)
-                : new BitmapDrawable();
+            Drawable drawable = GetPath(id).EndsWith(".xml") ? new GradientDrawable() : new BitmapDrawable();
             drawable.ResourceId = id;
             return drawable;
         }
@@ -275,7 +261,7 @@ namespace Android.Content.Res
 
         private static string NameOf(string file) => Path.GetFileName(file).Split('.')[0].ToLowerInvariant();
 
-        // Qualified folders (drawable-hdpi) add to their type; values are not files of their own.
+        // Qualified folders (drawable-hdpi) add to their type; values hold no files.
         private static List<KeyValuePair<string, string[]>> Scan(string directory)
         {
             string root = Path.Combine(directory ?? "", "Resources");

@@ -1,10 +1,6 @@
 // Stand-in for the graphics side of Mono.Android (Android.Graphics, Android.Graphics.Drawables and
 // Android.Animation): plain, keeps what is set, no drawing. Drawables keep their colours, radius
 // and stroke; a paint measures text from its characters, size and typeface style.
-using System;
-using System.Collections.Generic;
-using System.Globalization;
-using System.Xml.Linq;
 using Android.Content.Res;
 
 namespace Android.Graphics
@@ -18,14 +14,6 @@ namespace Android.Graphics
         public Color(byte r, byte g, byte b, byte a) => argb = a << 24 | r << 16 | g << 8 | b;
 
         public static Color Argb(int alpha, int red, int green, int blue) => new Color((byte)red, (byte)green, (byte)blue, (byte)alpha);
-
-        // #RRGGBB or #AARRGGBB.
-        public static Color ParseColor(string colorString)
-        {
-            string hex = colorString.TrimStart('#');
-            int argb = int.Parse(hex, NumberStyles.HexNumber, CultureInfo.InvariantCulture);
-            return new Color(hex.Length == 6 ? argb | -16777216 : argb);
-        }
 
         public int ToArgb() => argb;
 
@@ -70,14 +58,6 @@ namespace Android.Graphics
 
 namespace Android.Graphics.Drawables
 {
-    public enum ShapeType
-    {
-        Rectangle = 0,
-        Oval = 1,
-        Line = 2,
-        Ring = 3
-    }
-
     public abstract class Drawable
     {
         // Stand-in: the drawable resource it was made from, 0 when made in code.
@@ -97,59 +77,21 @@ namespace Android.Graphics.Drawables
 
     public class GradientDrawable : Drawable
     {
-        public ShapeType Shape { get; set; }
         public float CornerRadius { get; set; }
         public ColorStateList Color { get; private set; }
 
         // Stand-in: the stroke set last.
         public int StrokeWidth { get; private set; }
         public int StrokeColor { get; private set; }
-        public float StrokeDashWidth { get; private set; }
-        public float StrokeDashGap { get; private set; }
 
         public void SetCornerRadius(float radius) => CornerRadius = radius;
 
         public void SetColor(int argb) => Color = ColorStateList.ValueOf(new Color(argb));
 
-        public void SetColor(ColorStateList colorStateList) => Color = colorStateList;
-
-        public void SetStroke(int width, int color) => SetStroke(width, color, 0f, 0f);
-
-        public void SetStroke(int width, int color, float dashWidth, float dashGap)
+        public void SetStroke(int width, int color)
         {
             StrokeWidth = width;
             StrokeColor = color;
-            StrokeDashWidth = dashWidth;
-            StrokeDashGap = dashGap;
-        }
-
-        // A <shape> resource: its shape, solid colour, stroke and corner radius (dp, sp or px).
-        internal static Drawable FromShape(XElement shape, float density)
-        {
-            XNamespace android = Content.AppPackage.Android;
-            Func<string, string, string> value = (element, name)
-                => (string)(element == null ? shape : shape.Element(element))?.Attribute(android + name);
-            Func<string, string, float> size = (element, name) => value(element, name) is string text
-                ? float.Parse(text.TrimEnd('d', 'p', 's', 'x'), CultureInfo.InvariantCulture) * (text.EndsWith("px") ? 1f : density)
-                : 0f;
-            if (shape.Name != "shape")
-            {
-                throw new NotSupportedException("<" + shape.Name + "> drawables are not read by the stand-in host");
-            }
-
-            var drawable = new GradientDrawable { Shape = (ShapeType)Enum.Parse(typeof(ShapeType), value(null, "shape") ?? "rectangle", true) };
-            if (value("solid", "color") is string solid)
-            {
-                drawable.SetColor(Graphics.Color.ParseColor(solid));
-            }
-
-            drawable.SetStroke(
-                (int)size("stroke", "width"),
-                Graphics.Color.ParseColor(value("stroke", "color") ?? "#00000000"),
-                size("stroke", "dashWidth"),
-                size("stroke", "dashGap"));
-            drawable.SetCornerRadius(size("corners", "radius"));
-            return drawable;
         }
     }
 
@@ -177,10 +119,9 @@ namespace Android.Graphics.Drawables
 
     public class StateListDrawable : Drawable
     {
-        // Stand-in: the drawable of each state set, in the order added.
-        public List<KeyValuePair<int[], Drawable>> States { get; } = new List<KeyValuePair<int[], Drawable>>();
-
-        public void AddState(int[] stateSet, Drawable drawable) => States.Add(new KeyValuePair<int[], Drawable>(stateSet, drawable));
+        public void AddState(int[] stateSet, Drawable drawable)
+        {
+        }
     }
 }
 

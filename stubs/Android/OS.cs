@@ -29,8 +29,6 @@ namespace Android.OS
 {
     public enum BuildVersionCodes
     {
-        Kitkat = 19,
-        Lollipop = 21,
         Tiramisu = 33
     }
 
@@ -135,7 +133,7 @@ namespace Android.Net
             }
         }
 
-        public static Uri Parse(string uriString) => new Uri(uriString ?? throw new System.ArgumentNullException(nameof(uriString)));
+        public static Uri Parse(string uriString) => new Uri(uriString);
 
         public override string ToString() => text;
     }
@@ -146,9 +144,7 @@ namespace Android.Telephony
     public enum PhoneType
     {
         None = 0,
-        Gsm = 1,
-        Cdma = 2,
-        Sip = 3
+        Gsm = 1
     }
 
     public class TelephonyManager : Java.Lang.Object
@@ -179,7 +175,6 @@ namespace Android.Util
         public static int Debug(string tag, string msg)
         {
             Last = "D/" + tag + ": " + msg;
-            System.Diagnostics.Trace.WriteLine(Last);
             return Last.Length;
         }
     }

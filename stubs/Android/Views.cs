@@ -26,8 +26,7 @@ namespace Android.Views
     public enum LayerType
     {
         None = 0,
-        Software = 1,
-        Hardware = 2
+        Software = 1
     }
 
     [Flags]
@@ -43,7 +42,6 @@ namespace Android.Views
     {
         Down = 0,
         Up = 1,
-        Move = 2,
         Cancel = 3
     }
 
@@ -60,7 +58,6 @@ namespace Android.Views
     public class View
     {
         private EventHandler click;
-        private bool willNotDraw;
 
         public View(Context context) => Context = context;
 
@@ -70,18 +67,24 @@ namespace Android.Views
 
         public event EventHandler Click
         {
-            add
-            {
-                click += value;
-                Clickable = true;
-            }
-
+            add => click += value;
             remove => click -= value;
         }
 
         public event EventHandler<TouchEventArgs> Touch;
-        public event EventHandler<GenericMotionEventArgs> GenericMotion;
         public event EventHandler<FocusChangeEventArgs> FocusChange;
+
+        // Stand-in: no generic motion comes here.
+        public event EventHandler<GenericMotionEventArgs> GenericMotion
+        {
+            add
+            {
+            }
+
+            remove
+            {
+            }
+        }
 
         public Context Context { get; }
         public Resources Resources => Context.Resources;
@@ -94,8 +97,6 @@ namespace Android.Views
         public StateListAnimator StateListAnimator { get; set; }
         public LayerType LayerType { get; private set; }
         public bool Enabled { get; set; } = true;
-        public bool Clickable { get; set; }
-        public bool IsFocused { get; private set; }
         public int PaddingLeft { get; private set; }
         public int PaddingTop { get; private set; }
         public int PaddingRight { get; private set; }
@@ -116,9 +117,9 @@ namespace Android.Views
             PaddingBottom = bottom;
         }
 
-        public void SetWillNotDraw(bool willNotDraw) => this.willNotDraw = willNotDraw;
-
-        public bool WillNotDraw() => willNotDraw;
+        public void SetWillNotDraw(bool willNotDraw)
+        {
+        }
 
         public virtual void Invalidate() => InvalidateCount++;
 
@@ -128,48 +129,26 @@ namespace Android.Views
 
         private bool SetFocus(bool focused)
         {
-            if (IsFocused != focused)
-            {
-                IsFocused = focused;
-                FocusChange?.Invoke(this, new FocusChangeEventArgs(focused));
-            }
-
+            FocusChange?.Invoke(this, new FocusChangeEventArgs(focused));
             return true;
-        }
-
-        public bool PerformClick()
-        {
-            click?.Invoke(this, EventArgs.Empty);
-            return click != null;
         }
 
         public virtual bool DispatchTouchEvent(MotionEvent e)
         {
             var args = new TouchEventArgs(true, e);
-            if (Touch != null && Enabled)
-            {
-                Touch(this, args);
-            }
-
-            return (Touch != null && Enabled && args.Handled) || OnTouchEvent(e);
+            Touch?.Invoke(this, args);
+            return (Touch != null && args.Handled) || OnTouchEvent(e);
         }
 
-        public bool DispatchGenericMotionEvent(MotionEvent e)
-        {
-            var args = new GenericMotionEventArgs(true, e);
-            GenericMotion?.Invoke(this, args);
-            return GenericMotion != null && args.Handled;
-        }
-
-        // A clickable view clicks when the touch ends on it.
+        // A view with click handlers clicks when the touch ends on it.
         public virtual bool OnTouchEvent(MotionEvent e)
         {
-            if (Clickable && Enabled && e.Action == MotionEventActions.Up)
+            if (Enabled && e.Action == MotionEventActions.Up)
             {
-                PerformClick();
+                click?.Invoke(this, EventArgs.Empty);
             }
 
-            return Clickable;
+            return click != null;
         }
 
         public void Measure(int widthMeasureSpec, int heightMeasureSpec)
@@ -194,6 +173,11 @@ namespace Android.Views
         {
         }
 
+        // Stand-in: what the window calls when it attaches the view or detaches it.
+        public void DispatchAttachedToWindow() => OnAttachedToWindow();
+
+        public void DispatchDetachedFromWindow() => OnDetachedFromWindow();
+
         protected virtual void OnAttachedToWindow()
         {
         }
@@ -211,35 +195,21 @@ namespace Android.Views
             public static MeasureSpecMode GetMode(int measureSpec) => (MeasureSpecMode)(measureSpec & (3 << 30));
         }
 
-        public class FocusChangeEventArgs : EventArgs
+        public class FocusChangeEventArgs(bool hasFocus) : EventArgs
         {
-            public FocusChangeEventArgs(bool hasFocus) => HasFocus = hasFocus;
-
-            public bool HasFocus { get; }
+            public bool HasFocus { get; } = hasFocus;
         }
 
-        public class TouchEventArgs : EventArgs
+        public class TouchEventArgs(bool handled, MotionEvent e) : EventArgs
         {
-            public TouchEventArgs(bool handled, MotionEvent e)
-            {
-                Handled = handled;
-                Event = e;
-            }
-
-            public bool Handled { get; set; }
-            public MotionEvent Event { get; }
+            public bool Handled { get; set; } = handled;
+            public MotionEvent Event { get; } = e;
         }
 
-        public class GenericMotionEventArgs : EventArgs
+        public class GenericMotionEventArgs(bool handled, MotionEvent e) : EventArgs
         {
-            public GenericMotionEventArgs(bool handled, MotionEvent e)
-            {
-                Handled = handled;
-                Event = e;
-            }
-
-            public bool Handled { get; set; }
-            public MotionEvent Event { get; }
+            public bool Handled { get; set; } = handled;
+            public MotionEvent Event { get; } = e;
         }
     }
 
@@ -255,33 +225,22 @@ namespace Android.Views
 
         public View GetChildAt(int index) => index >= 0 && index < children.Count ? children[index] : null;
 
-        public void AddView(View child) => AddView(child, -1, child.LayoutParameters ?? GenerateDefaultLayoutParams());
+        public void AddView(View child) => AddView(child, -1, child.LayoutParameters ?? new LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent));
 
         public void AddView(View child, LayoutParams @params) => AddView(child, -1, @params);
 
         public virtual void AddView(View child, int index, LayoutParams @params)
         {
-            if (child.Parent != null)
-            {
-                throw new InvalidOperationException("The specified child already has a parent. You must call removeView() on the child's parent first.");
-            }
-
             child.LayoutParameters = @params;
             child.Parent = this;
             children.Insert(index < 0 ? children.Count : index, child);
         }
 
-        public virtual void RemoveView(View view)
+        public virtual void RemoveAllViews()
         {
-            if (children.Remove(view))
-            {
-                view.Parent = null;
-            }
+            children.ForEach(child => child.Parent = null);
+            children.Clear();
         }
-
-        public virtual void RemoveAllViews() => children.ToList().ForEach(RemoveView);
-
-        protected virtual LayoutParams GenerateDefaultLayoutParams() => new LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
 
         public virtual bool OnInterceptTouchEvent(MotionEvent ev) => false;
 
@@ -291,19 +250,13 @@ namespace Android.Views
             return new[] { children.Select(c => c.MeasuredWidth).DefaultIfEmpty().Max(), children.Select(c => c.MeasuredHeight).DefaultIfEmpty().Max() };
         }
 
-        public class LayoutParams
+        public class LayoutParams(int width, int height)
         {
             public const int MatchParent = -1;
             public const int WrapContent = -2;
 
-            public LayoutParams(int width, int height)
-            {
-                Width = width;
-                Height = height;
-            }
-
-            public int Width { get; set; }
-            public int Height { get; set; }
+            public int Width { get; set; } = width;
+            public int Height { get; set; } = height;
         }
 
         public class MarginLayoutParams(int width, int height) : LayoutParams(width, height)
@@ -345,7 +298,6 @@ namespace Android.Views
     {
         private readonly IOnGestureListener listener;
         private MotionEvent down;
-        private bool longPressed;
 
         public GestureDetector(Context context, IOnGestureListener listener) => this.listener = listener;
 
@@ -354,57 +306,35 @@ namespace Android.Views
             if (e.Action == MotionEventActions.Down)
             {
                 down = MotionEvent.Obtain(e);
-                longPressed = false;
-                return listener.OnDown(e);
-            }
-
-            if (down == null || e.Action == MotionEventActions.Cancel)
-            {
-                down = null;
                 return false;
             }
 
-            bool handled = !longPressed && e.EventTime - down.DownTime >= ViewConfiguration.LongPressTimeout;
-            if (handled)
+            bool longPress = down != null && e.Action != MotionEventActions.Cancel && e.EventTime - down.DownTime >= ViewConfiguration.LongPressTimeout;
+            if (longPress)
             {
-                longPressed = true;
                 listener.OnLongPress(down);
             }
 
-            if (e.Action == MotionEventActions.Up)
-            {
-                handled = longPressed ? handled : listener.OnSingleTapUp(e);
-                down = null;
-            }
-
-            return handled;
+            down = e.Action == MotionEventActions.Up || e.Action == MotionEventActions.Cancel || longPress ? null : down;
+            return longPress;
         }
 
         public interface IOnGestureListener
         {
-            bool OnDown(MotionEvent e);
-
             void OnLongPress(MotionEvent e);
-
-            bool OnSingleTapUp(MotionEvent e);
         }
 
         public class SimpleOnGestureListener : IOnGestureListener
         {
-            public virtual bool OnDown(MotionEvent e) => false;
-
             public virtual void OnLongPress(MotionEvent e)
             {
             }
-
-            public virtual bool OnSingleTapUp(MotionEvent e) => false;
         }
     }
 
-    // Builds the views of a layout resource by class name, each given its XML attributes.
+    // Builds a layout resource's views by class name, each given its XML attributes.
     public class LayoutInflater
     {
-        private static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
         private readonly Context context;
 
         private LayoutInflater(Context context) => this.context = context;
@@ -420,10 +350,7 @@ namespace Android.Views
 
         private View Build(XElement element)
         {
-            Type type = FindType(element.Name.LocalName);
-            ConstructorInfo withAttributes = type.GetConstructor(new[] { typeof(Context), typeof(IAttributeSet) });
-            var view = (View)(withAttributes?.Invoke(new object[] { context, new AttributeSet(element) })
-                ?? Activator.CreateInstance(type, context));
+            var view = (View)Activator.CreateInstance(FindType(element.Name.LocalName), context, new AttributeSet(element));
             foreach (XElement child in element.Elements())
             {
                 ((ViewGroup)view).AddView(Build(child));
@@ -435,20 +362,12 @@ namespace Android.Views
         // Plain names are the platform's widgets; dotted ones are matched to a loaded view type.
         private static Type FindType(string name)
         {
-            lock (types)
-            {
-                if (!types.TryGetValue(name, out Type type))
-                {
-                    string[] names = name.Contains(".")
-                        ? new[] { name, Regex.Replace(name, @"^(com|androidx)\.", "") }
-                        : new[] { "Android.Widget." + name, "Android.Views." + name };
-                    types[name] = type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(Types)
-                        .FirstOrDefault(t => typeof(View).IsAssignableFrom(t) && names.Any(n => string.Equals(t.FullName, n, StringComparison.OrdinalIgnoreCase)))
-                        ?? throw new InvalidOperationException("Error inflating class " + name);
-                }
-
-                return type;
-            }
+            string[] names = name.Contains(".")
+                ? new[] { name, Regex.Replace(name, @"^(com|androidx)\.", "") }
+                : new[] { "Android.Widget." + name, "Android.Views." + name };
+            return AppDomain.CurrentDomain.GetAssemblies().SelectMany(Types)
+                .FirstOrDefault(t => typeof(View).IsAssignableFrom(t) && names.Any(n => string.Equals(t.FullName, n, StringComparison.OrdinalIgnoreCase)))
+                ?? throw new InvalidOperationException("Error inflating class " + name);
         }
 
         private static IEnumerable<Type> Types(Assembly assembly)
@@ -463,12 +382,8 @@ namespace Android.Views
             }
         }
 
-        private class AttributeSet : IAttributeSet
+        private class AttributeSet(XElement element) : IAttributeSet
         {
-            private readonly XElement element;
-
-            public AttributeSet(XElement element) => this.element = element;
-
             public string GetAttributeValue(string namespaceUri, string name) => (string)element.Attribute(XName.Get(name, namespaceUri ?? ""));
         }
     }

@@ -144,7 +144,7 @@ namespace Android.Widget
             set => SetText(value?.ToString(), value);
         }
 
-        public GravityFlags Gravity { get; set; } = GravityFlags.Top | (GravityFlags)0x800003;
+        public GravityFlags Gravity { get; set; }
         public float TextSize { get; set; } = 14f;
         public IMovementMethod MovementMethod { get; set; }
         public TextUtils.TruncateAt Ellipsize { get; set; }
@@ -152,7 +152,6 @@ namespace Android.Widget
         public int MaxLines { get; set; } = int.MaxValue;
         public InputTypes InputType { get; set; }
         public ImeAction ImeOptions { get; set; }
-        public bool IsTextSelectable { get; private set; }
 
         // Stand-in: whether SetSingleLine made it one line.
         public bool IsSingleLine { get; private set; }
@@ -168,7 +167,9 @@ namespace Android.Widget
             }
         }
 
-        public void SetTextIsSelectable(bool selectable) => IsTextSelectable = selectable;
+        public void SetTextIsSelectable(bool selectable)
+        {
+        }
 
         public void SetSingleLine() => SetSingleLine(true);
 
@@ -218,20 +219,13 @@ namespace Android.Widget
         {
         }
 
-        public Button(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-            Clickable = true;
-            StateListAnimator = new Animation.StateListAnimator();
-        }
+        public Button(Context context, IAttributeSet attrs) : base(context, attrs) => StateListAnimator = new Animation.StateListAnimator();
     }
 
     public class FrameLayout(Context context) : ViewGroup(context)
     {
-        public new class LayoutParams : MarginLayoutParams
+        public new class LayoutParams(int width, int height) : MarginLayoutParams(width, height)
         {
-            public LayoutParams(int width, int height) : base(width, height)
-            {
-            }
         }
     }
 
@@ -241,21 +235,15 @@ namespace Android.Widget
         {
         }
 
-        public new class LayoutParams : MarginLayoutParams
+        public new class LayoutParams(int width, int height) : MarginLayoutParams(width, height)
         {
-            public LayoutParams(int width, int height) : base(width, height)
-            {
-            }
         }
     }
 
     public class RelativeLayout(Context context) : ViewGroup(context)
     {
-        public new class LayoutParams : MarginLayoutParams
+        public new class LayoutParams(int width, int height) : MarginLayoutParams(width, height)
         {
-            public LayoutParams(int width, int height) : base(width, height)
-            {
-            }
         }
     }
 

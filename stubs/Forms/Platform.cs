@@ -12,11 +12,8 @@ using Android.Content;
 using Android.OS;
 using Xamarin.Forms.Internals;
 using AColor = Android.Graphics.Color;
-using AUri = Android.Net.Uri;
 using AView = Android.Views.View;
 using AViewGroup = Android.Views.ViewGroup;
-using MeasureSpec = Android.Views.View.MeasureSpec;
-using MeasureSpecMode = Android.Views.MeasureSpecMode;
 
 namespace Xamarin.Forms
 {
@@ -39,16 +36,10 @@ namespace Xamarin.Forms.Platform.Android
         SizeRequest GetDesiredSize(int widthConstraint, int heightConstraint);
     }
 
-    public class ElementChangedEventArgs<TElement> : EventArgs where TElement : Element
+    public class ElementChangedEventArgs<TElement>(TElement oldElement, TElement newElement) : EventArgs where TElement : Element
     {
-        public ElementChangedEventArgs(TElement oldElement, TElement newElement)
-        {
-            OldElement = oldElement;
-            NewElement = newElement;
-        }
-
-        public TElement OldElement { get; }
-        public TElement NewElement { get; }
+        public TElement OldElement { get; } = oldElement;
+        public TElement NewElement { get; } = newElement;
     }
 
     public abstract class PlatformEffect : PlatformEffect<AViewGroup, AView>
@@ -85,17 +76,14 @@ namespace Xamarin.Forms.Platform.Android
                 }
             }
 
-            Device.PlatformServices = new PlatformServices(activity);
+            Device.PlatformServices = new PlatformServices();
             Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
         }
     }
 
     public static class Platform
     {
-        private static readonly ConditionalWeakTable<VisualElement, IVisualElementRenderer> renderers =
-            new ConditionalWeakTable<VisualElement, IVisualElementRenderer>();
-
-        // The registered renderer of the element's type (or of its nearest base type), else a plain one.
+        // The renderer registered for the element's type (or nearest base type), else a plain one.
         public static IVisualElementRenderer CreateRendererWithContext(VisualElement element, Context context)
         {
             IVisualElementRenderer renderer = Registrar.Registered.GetHandlerForObject<IVisualElementRenderer>(element, context)
@@ -103,24 +91,11 @@ namespace Xamarin.Forms.Platform.Android
             renderer.SetElement(element);
             return renderer;
         }
-
-        internal static IVisualElementRenderer GetRenderer(VisualElement element)
-            => renderers.TryGetValue(element, out IVisualElementRenderer renderer) ? renderer : null;
-
-        internal static void SetRenderer(VisualElement element, IVisualElementRenderer renderer)
-        {
-            renderers.Remove(element);
-            renderers.Add(element, renderer);
-            element.IsPlatformEnabled = true;
-        }
     }
 
+    // Runs on the calling thread; what needs a real device is not available.
     internal sealed class PlatformServices : IPlatformServices
     {
-        private readonly Context context;
-
-        public PlatformServices(Context context) => this.context = context;
-
         public bool IsInvokeRequired => false;
         public string RuntimePlatform => Device.Android;
         public OSAppTheme RequestedTheme => OSAppTheme.Unspecified;
@@ -133,30 +108,15 @@ namespace Xamarin.Forms.Platform.Android
 
         public string GetMD5Hash(string input) => throw NotAvailable();
 
-        // Default, Micro, Small, Medium, Large, Body, Header, Title, Subtitle, Caption.
-        public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes)
-            => new[] { 14, 10, 14, 17, 22, 16, 96, 24, 16, 12 }[(int)size];
+        public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => throw NotAvailable();
 
         public Color GetNamedColor(string name) => Color.Default;
 
-        public void OpenUriAction(Uri uri)
-            => context.StartActivity(new Intent(Intent.ActionView).SetData(AUri.Parse(uri.ToString())).SetFlags(ActivityFlags.NewTask));
+        public void OpenUriAction(Uri uri) => throw NotAvailable();
 
         public void StartTimer(TimeSpan interval, Func<bool> callback) => throw NotAvailable();
 
-        // The size that the element's renderer wants, in device-independent units.
-        public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint)
-        {
-            IVisualElementRenderer renderer = Platform.GetRenderer(view);
-            double density = context.Resources.DisplayMetrics.Density;
-            Func<double, int> spec = constraint => double.IsPositiveInfinity(constraint)
-                ? MeasureSpec.MakeMeasureSpec(0, MeasureSpecMode.Unspecified)
-                : MeasureSpec.MakeMeasureSpec((int)(constraint * density), MeasureSpecMode.AtMost);
-            SizeRequest size = renderer?.GetDesiredSize(spec(widthConstraint), spec(heightConstraint)) ?? new SizeRequest();
-            return new SizeRequest(
-                new Size(size.Request.Width / density, size.Request.Height / density),
-                new Size(size.Minimum.Width / density, size.Minimum.Height / density));
-        }
+        public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => throw NotAvailable();
 
         public Ticker CreateTicker() => throw NotAvailable();
 

@@ -9,8 +9,6 @@ using AListView = Android.Widget.ListView;
 using AView = Android.Views.View;
 using AViewGroup = Android.Views.ViewGroup;
 using AWebView = Android.Webkit.WebView;
-using MeasureSpec = Android.Views.View.MeasureSpec;
-using MeasureSpecMode = Android.Views.MeasureSpecMode;
 
 namespace Xamarin.Forms.Platform.Android
 {
@@ -46,18 +44,21 @@ namespace Xamarin.Forms.Platform.Android
             if (element != null)
             {
                 element.PropertyChanged += OnElementPropertyChanged;
-                Platform.SetRenderer(element, this);
             }
 
             OnElementChanged(new ElementChangedEventArgs<TElement>(oldElement, element));
-            if (oldElement != null && oldElement.EffectControlProvider == this)
-            {
-                oldElement.EffectControlProvider = null;
-            }
-
             if (element != null)
             {
                 element.EffectControlProvider = this;
+            }
+        }
+
+        // The stock list and navigation renderers fail when attached or detached after the element is gone.
+        private protected void ThrowIfElementGone()
+        {
+            if (Element == null)
+            {
+                throw new ObjectDisposedException(GetType().Name);
             }
         }
 
@@ -91,11 +92,8 @@ namespace Xamarin.Forms.Platform.Android
         }
     }
 
-    internal class DefaultRenderer : VisualElementRenderer<VisualElement>
+    internal class DefaultRenderer(Context context) : VisualElementRenderer<VisualElement>(context)
     {
-        public DefaultRenderer(Context context) : base(context)
-        {
-        }
     }
 
     public abstract class ViewRenderer<TView, TNativeView> : VisualElementRenderer<TView>
@@ -123,33 +121,11 @@ namespace Xamarin.Forms.Platform.Android
 
         protected void SetNativeControl(TNativeView control)
         {
-            if (Control != null)
-            {
-                RemoveView(Control);
-            }
-
             Control = control;
             AddView(control);
         }
 
         protected virtual Size MinimumSize() => new Size();
-
-        public override SizeRequest GetDesiredSize(int widthConstraint, int heightConstraint)
-        {
-            if (Control == null)
-            {
-                return base.GetDesiredSize(widthConstraint, heightConstraint);
-            }
-
-            Control.Measure(widthConstraint, heightConstraint);
-            return new SizeRequest(new Size(Control.MeasuredWidth, Control.MeasuredHeight), MinimumSize());
-        }
-
-        protected override void OnLayout(bool changed, int l, int t, int r, int b)
-        {
-            Control?.Measure(MeasureSpec.MakeMeasureSpec(r - l, MeasureSpecMode.Exactly), MeasureSpec.MakeMeasureSpec(b - t, MeasureSpecMode.Exactly));
-            Control?.Layout(0, 0, r - l, b - t);
-        }
 
         protected override void OnRegisterEffect(PlatformEffect effect)
         {
@@ -164,6 +140,9 @@ namespace Xamarin.Forms.Platform.Android
 
     public class ListViewRenderer(Context context) : ViewRenderer<ListView, AListView>(context)
     {
+        protected override void OnAttachedToWindow() => ThrowIfElementGone();
+
+        protected override void OnDetachedFromWindow() => ThrowIfElementGone();
     }
 }
 
@@ -184,5 +163,8 @@ namespace Xamarin.Forms.Platform.Android.AppCompat
 
     public class NavigationPageRenderer(Context context) : VisualElementRenderer<NavigationPage>(context)
     {
+        protected override void OnAttachedToWindow() => ThrowIfElementGone();
+
+        protected override void OnDetachedFromWindow() => ThrowIfElementGone();
     }
 }

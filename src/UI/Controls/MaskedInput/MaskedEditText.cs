@@ -99,6 +99,8 @@ namespace XamExCommon.Droid.UI.Controls.MaskedInput
                 }
             }
 
+            // The edit acts on what is shown: characters kept past the slots of a narrower mask go.
+            typed = typed.Substring(0, Math.Min(typed.Length, SlotsBefore(mask.Length)));
             int first = Math.Min(typed.Length, SlotsBefore(replaced.Start));
             int last = Math.Min(typed.Length, SlotsBefore(replaced.End));
             typed = typed.Remove(first, last - first).Insert(first, inserted.ToString());

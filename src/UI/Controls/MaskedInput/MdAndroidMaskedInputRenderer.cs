@@ -71,7 +71,7 @@ namespace XamExCommon.Droid.UI.Controls.MaskedInput
                 errorColor = mdAndroidMaskedInput.ErrorColor;
 
                 editText.Text = mdAndroidMaskedInput.Text;
-                textInputLayout.Error = mdAndroidMaskedInput.ErrorText;
+                SetError(mdAndroidMaskedInput.ErrorText);
 
                 var d = this.Resources.DisplayMetrics.Density;
 

@@ -77,7 +77,7 @@ namespace XamlExCommon.Droid.UI.Controls
                 errorColor = mdAndroidInput.ErrorColor;
 
                 editText.Text = mdAndroidInput.Text;
-                textInputLayout.Error = mdAndroidInput.ErrorText;
+                SetError(mdAndroidInput.ErrorText);
 
                 float density = Resources.DisplayMetrics.Density;
 
