@@ -18,7 +18,10 @@ namespace XamExCommon.Infrastructure
                     info.AppendLine("---> Inner exception:");
                 }
                 info.AppendLine(current.GetType().FullName + ": " + current.Message);
-                info.AppendLine(current.StackTrace);
+                if (current.StackTrace != null)
+                {
+                    info.AppendLine(current.StackTrace);
+                }
             }
             return info.ToString();
         }
