@@ -25,6 +25,10 @@ namespace XamExCommon.Droid.Tests
             Assert.Equal((null, 0f, 0f), (button.StateListAnimator, button.Elevation, button.TranslationZ));
             MaterialEffects.SetHasShadow(element, true);
             Assert.Same(animator, button.StateListAnimator);
+
+            var fresh = new MdButton();
+            MaterialEffects.SetHasShadow(fresh, false);
+            Assert.Null(((Android.Widget.Button)((ViewGroup)Render(fresh)).GetChildAt(0)).StateListAnimator);
         }
 
         [Fact]

@@ -10,7 +10,8 @@ namespace XamExCommon.UI
     public static class MaterialEffects
     {
         public static readonly BindableProperty HasShadowProperty = BindableProperty.CreateAttached(
-            "HasShadow", typeof(bool), typeof(MaterialEffects), false, propertyChanged: AttachEffect<MaterialShadowEffect>);
+            "HasShadow", typeof(bool), typeof(MaterialEffects), false, propertyChanged: AttachEffect<MaterialShadowEffect>,
+            coerceValue: AttachShadowEffectWhenUnchanged);
 
         public static readonly BindableProperty TouchRippleColorProperty = BindableProperty.CreateAttached(
             "TouchRippleColor", typeof(Color), typeof(MaterialEffects), Color.Default, propertyChanged: AttachEffect<MaterialTouchRippleEffect>);
@@ -41,6 +42,17 @@ namespace XamExCommon.UI
             {
                 element.Effects.Add(new TEffect());
             }
+        }
+
+        // propertyChanged is raised only on a change: a value equal to the current one (a first false) attaches here.
+        private static object AttachShadowEffectWhenUnchanged(BindableObject bindable, object value)
+        {
+            if (Equals(value, bindable.GetValue(HasShadowProperty)))
+            {
+                AttachEffect<MaterialShadowEffect>(bindable, value, value);
+            }
+
+            return value;
         }
 
         public class MaterialShadowEffect : RoutingEffect
