@@ -103,6 +103,14 @@ namespace XamExCommon.Droid.Tests
             }
             field.Text = field.Text.Remove(field.SelectionStart - 1, 1);
             Assert.Equal(("+7 (916) ___-__-__", "+7 (916) ___-__-__", 7), (field.Text, input.Text, field.SelectionStart));
+
+            input.Mask = "#### #### #### ####";
+            input.Text = "";
+            foreach (char typed in "4111 11")
+            {
+                field.Text = field.Text.Insert(field.SelectionStart, typed.ToString());
+            }
+            Assert.Equal(("4111 11__ ____ ____", 7), (field.Text, field.SelectionStart));
         }
 
         [Fact]

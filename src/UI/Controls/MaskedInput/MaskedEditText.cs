@@ -10,7 +10,8 @@ namespace XamExCommon.Droid.UI.Controls.MaskedInput
     /// <summary>
     /// An EditText that keeps its text in the shape of Mask. Each Representation character of the
     /// mask is a slot for one typed character, shown as MaskFill while empty; every other mask
-    /// character stands as it is. An edit is found by comparing the new text with the one shown:
+    /// character stands as it is. An edit is found by comparing the new text with the one shown,
+    /// starting no later than the cursor:
     /// the typed characters in the span it replaced go, and those it brings (less the fill and
     /// the mask's own characters standing in their places) come in at that slot, so typing,
     /// deleting and setting Text all reshape the text, and what finds no slot is dropped. A new
@@ -76,7 +77,7 @@ namespace XamExCommon.Droid.UI.Controls.MaskedInput
             }
 
             int start = 0;
-            while (start < shown.Length && start < text.Length && shown[start] == text[start])
+            while (start < shown.Length && start < text.Length && start < SelectionStart && shown[start] == text[start])
             {
                 start++;
             }
