@@ -97,6 +97,7 @@ namespace XamExCommon.Droid.Tests
             Assert.Equal(new[] { "kept" }, chain.Keys);
             Assert.Null(await storage.Get<byte[]>("kept"));
             Assert.Equal("kept", File.ReadAllText(Path.Combine(personal, "_", "_policy_meta")));
+            Assert.Equal(new List<string> { "kept" }, await storage.GetAllKeys());
 
             var reloaded = new KeyListPolicyChain();
             new FileStorage(reloaded);

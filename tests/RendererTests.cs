@@ -84,10 +84,11 @@ namespace XamExCommon.Droid.Tests
                 Assert.Equal(2, view.InvalidateCount);
                 return view;
             };
-            renderAndChange(new RoundedContentView());
+            AView roundedView = renderAndChange(new RoundedContentView());
             var selectable = new RoundedSelectableContentView();
             AView selectableView = renderAndChange(selectable);
 
+            selectable.OnItemTappedOnce();
             int taps = 0;
             selectable.Clicked += (sender, e) => taps++;
             Tap(selectableView, 50);
@@ -97,6 +98,8 @@ namespace XamExCommon.Droid.Tests
             selectable.Enabled = true;
             Tap(selectableView, 50);
             Assert.Equal(2, taps);
+            ((IVisualElementRenderer)roundedView).SetElement(null);
+            ((IVisualElementRenderer)selectableView).SetElement(null);
         }
 
         [Fact]
@@ -110,8 +113,10 @@ namespace XamExCommon.Droid.Tests
             Assert.Equal(unchecked((int)0xFF0000FF), ((ColorDrawable)((RippleDrawable)view.Background).GetDrawable(0)).Color.ToArgb());
             element.BackgroundColor = Color.Red;
             Assert.Equal(unchecked((int)0xFFFF0000), ((ColorDrawable)((RippleDrawable)view.Background).GetDrawable(0)).Color.ToArgb());
+            element.OnItemTappedOnce();
             Tap(view, 50);
-            Assert.Equal(1, taps);
+            Assert.Equal(2, taps);
+            ((IVisualElementRenderer)view).SetElement(null);
         }
 
         [Fact]
@@ -171,6 +176,7 @@ namespace XamExCommon.Droid.Tests
             Assert.Equal(0x7f010003, frame.Background.ResourceId);
             element.AndroidBackgroundResourceName = "frame_dark";
             Assert.Equal(0x7f010002, frame.Background.ResourceId);
+            ((IVisualElementRenderer)frame).SetElement(null);
         }
 
         [Fact]

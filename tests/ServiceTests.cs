@@ -83,6 +83,7 @@ namespace XamExCommon.Droid.Tests
         {
             Exception error = Record.Exception((Action)(() => throw new InvalidOperationException("failed", Record.Exception(() => int.Parse("x")))));
             string cause = error.InnerException.Message;
+            _ = TestDevice.Activity;
             TextWriter console = Console.Out;
             var written = new StringWriter();
             try

@@ -277,12 +277,12 @@ namespace XamExCommon.Droid.Infrastructure
         public async Task<List<string>> GetAllKeys()
         {
             string path = System.IO.Path.Combine(documentsPath, nameSpace);
-            string[] files = System.IO.Directory.GetFiles(path);
+            string[] files = Array.FindAll(System.IO.Directory.GetFiles(path), file => System.IO.Path.GetFileName(file) != "_policy_meta");
             for (int i = 0; i < files.Length; i++)
             {
                 string fileName = System.IO.Path.GetFileName(files[i]);
-                // Each file name in the namespace directory becomes a key, decoded back when key
-                // encoding is on.
+                // Each file name in the namespace directory but the policy metadata's becomes a
+                // key, decoded back when key encoding is on.
                 files[i] = obfuscateKeys ? fileName.Base64PathSafeStringToString() : fileName;
             }
 

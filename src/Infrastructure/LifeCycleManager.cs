@@ -34,9 +34,9 @@ namespace XamExCommon.Droid.Infrastructure
             System.Console.WriteLine("========= Exception caught : " +  message);
 
             // The console and the Android debug log get the full collected information, while the
-            // dialog shows only the extracted message. The dialog is built on the application
-            // context and shown on the main thread through Xamarin.Forms.
-            Android.App.AlertDialog.Builder alert = new Android.App.AlertDialog.Builder(Android.App.Application.Context);
+            // dialog shows only the extracted message. The dialog is built on the activity that
+            // started Xamarin.Forms, as it needs that window, and shown on its main thread.
+            Android.App.AlertDialog.Builder alert = new Android.App.AlertDialog.Builder(Xamarin.Forms.Platform.Android.Forms.Context);
             alert.SetTitle(localize.Trans("Alert"));
             alert.SetMessage(localize.Trans("GlobalErrorOcurred", visibleMessage));
             alert.SetPositiveButton(localize.Trans("OK"), (senderAlert, args) =>

@@ -352,9 +352,11 @@ namespace Android.App
         public class Builder
         {
             private readonly AlertDialog dialog = new AlertDialog();
+            private readonly Content.Context context;
 
             public Builder(Content.Context context)
             {
+                this.context = context;
             }
 
             public Builder SetTitle(string title) => Set(() => dialog.Title = title);
@@ -369,8 +371,14 @@ namespace Android.App
                 return this;
             }
 
+            // A dialog's window needs an activity's token; the application context has none.
             public AlertDialog Show()
             {
+                if (!(context is Activity))
+                {
+                    throw new Views.WindowManagerBadTokenException("Unable to add window -- token null is not valid; is your activity running?");
+                }
+
                 LastShown = dialog;
                 Console.WriteLine("alert: " + dialog.Title + ": " + dialog.Message + " [" + dialog.PositiveButtonText + "]");
                 return dialog;

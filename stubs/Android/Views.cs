@@ -286,6 +286,14 @@ namespace Android.Views
             => new MotionEvent { DownTime = downTime, EventTime = eventTime, Action = action };
 
         public static MotionEvent Obtain(MotionEvent other) => Obtain(other.DownTime, other.EventTime, other.Action, 0, 0, 0);
+
+        public void Recycle()
+        {
+        }
+    }
+
+    public class WindowManagerBadTokenException(string message) : Exception(message)
+    {
     }
 
     public static class ViewConfiguration

@@ -61,6 +61,9 @@ namespace Xamarin.Forms.Platform.Android
 
     public static class Forms
     {
+        // The activity that Init was given.
+        public static Context Context { get; private set; }
+
         // Loads the caller's references, so that the registrar finds their export attributes.
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Init(Context activity, Bundle bundle = null)
@@ -76,6 +79,7 @@ namespace Xamarin.Forms.Platform.Android
                 }
             }
 
+            Context = activity;
             Device.PlatformServices = new PlatformServices();
             Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
         }

@@ -16,7 +16,10 @@ namespace XamExCommon.Droid.UI.Controls
         {
             base.OnElementChanged(e);
 
-            this.Background = GetRectangularBackgroundDrawable(e.NewElement.AndroidBackgroundResourceName);
+            if (e.NewElement != null)
+            {
+                this.Background = GetRectangularBackgroundDrawable(e.NewElement.AndroidBackgroundResourceName);
+            }
         }
 
         protected override void OnElementPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)

@@ -18,7 +18,11 @@ namespace XamExCommon.Droid.UI.Controls
         protected override void OnElementChanged(ElementChangedEventArgs<RoundedContentView> e)
         {
             base.OnElementChanged(e);
-            UpdateDrawable();
+
+            if (e.NewElement != null)
+            {
+                UpdateDrawable();
+            }
 
             if (e.OldElement != null)
             {

@@ -22,7 +22,10 @@ namespace XamExCommon.Droid.UI.Controls
         {
             base.OnElementChanged(e);
 
-            UpdateDrawable();
+            if (e.NewElement != null)
+            {
+                UpdateDrawable();
+            }
 
             if (e.OldElement != null)
             {
@@ -43,7 +46,7 @@ namespace XamExCommon.Droid.UI.Controls
 
             if (e.NewElement != null)
                 e.NewElement.Clicked += Element_Clicked;
-            else if (e.OldElement != null)
+            if (e.OldElement != null)
                 e.OldElement.Clicked -= Element_Clicked;
         }
 
@@ -88,7 +91,8 @@ namespace XamExCommon.Droid.UI.Controls
 
         public override bool OnTouchEvent(MotionEvent e)
         {
-            lastEvent = e;
+            lastEvent?.Recycle();
+            lastEvent = MotionEvent.Obtain(e);
             lastAction = e.Action;
 
             return base.OnTouchEvent(e);
@@ -98,12 +102,13 @@ namespace XamExCommon.Droid.UI.Controls
         {
             // This fixes a weird Android bug where the last touch event is sometimes still being fired after a Clicked event
             // Fire an "UP" touch event so that buttons are in a reset state when the user clicks on them.
-            if (lastAction != MotionEventActions.Up && lastAction != MotionEventActions.Cancel)
+            if (lastEvent != null && lastAction != MotionEventActions.Up && lastAction != MotionEventActions.Cancel)
             {
                 var upEvent = MotionEvent.Obtain(lastEvent);
                 upEvent.Action = MotionEventActions.Up;
 
                 base.OnTouchEvent(upEvent);
+                upEvent.Recycle();
             }
         }
 

@@ -78,7 +78,7 @@ namespace XamExCommon.Droid.UI.Controls.MaskedInput
                 var frameLayout = (ViewGroup)textInputLayout.GetChildAt(1);
                 var frameLayoutParams = (LinearLayout.LayoutParams)frameLayout.LayoutParameters;
 
-                frameLayout.SetPadding(frameLayout.PaddingRight, (int)(5 * d), frameLayout.PaddingLeft, (int)(0 * d));
+                frameLayout.SetPadding(frameLayout.PaddingLeft, (int)(5 * d), frameLayout.PaddingRight, (int)(0 * d));
                 frameLayout.LayoutParameters = frameLayoutParams;
 
                 var params1 = (LinearLayout.LayoutParams)((ViewGroup)editText.Parent).LayoutParameters;

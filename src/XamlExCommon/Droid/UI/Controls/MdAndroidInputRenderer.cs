@@ -83,7 +83,7 @@ namespace XamlExCommon.Droid.UI.Controls
 
                 ViewGroup errorFrame = (ViewGroup)textInputLayout.GetChildAt(1); 
                 LinearLayout.LayoutParams errorViewFrameLayoutParams = (LinearLayout.LayoutParams)errorFrame.LayoutParameters;
-                errorFrame.SetPadding(errorFrame.PaddingRight, (int)(5 * density), errorFrame.PaddingLeft, (int)(0 * density));
+                errorFrame.SetPadding(errorFrame.PaddingLeft, (int)(5 * density), errorFrame.PaddingRight, (int)(0 * density));
                 errorFrame.LayoutParameters = errorViewFrameLayoutParams;
 
                 LinearLayout.LayoutParams editTextFrameLayoutParams = (LinearLayout.LayoutParams)((ViewGroup)editText.Parent).LayoutParameters;
