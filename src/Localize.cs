@@ -20,17 +20,17 @@ namespace XamExCommon.Droid
             firstPart = androidLanguage.Substring(0, 2);
             netLanguage = androidLanguage.Replace("_", "-");
 
-            CultureInfo ci2 = null;
+            CultureInfo cultureInfo = null;
             try
             {
-                ci2 = new CultureInfo(netLanguage);
+                cultureInfo = new CultureInfo(netLanguage);
             }
             catch
             {
-                ci2 = new CultureInfo(firstPart);
+                cultureInfo = new CultureInfo(firstPart);
             }
 
-            return ci2;
+            return cultureInfo;
         }
 
         public override void SetCurrentLocale(string netLocale)

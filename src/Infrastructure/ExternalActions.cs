@@ -62,7 +62,7 @@ namespace XamExCommon.Droid.Infrastructure
                     url = url + "?time=" + System.DateTime.Now.Ticks.ToString();
                 }
 
-                var uriAgain = Android.Net.Uri.Parse(url);
+                var uri = Android.Net.Uri.Parse(url);
                 var intent = new Intent(Intent.ActionView);
                 intent.SetFlags(ActivityFlags.NewTask);
 
@@ -70,27 +70,27 @@ namespace XamExCommon.Droid.Infrastructure
                 // type is tried first, then multipart/related, then no type at all; SetData clears
                 // the previously set type, which is what makes the third attempt typeless. Any
                 // other scheme is accepted as soon as any activity can handle it.
-                if (uriAgain.Scheme == "file")
+                if (uri.Scheme == "file")
                 {
                     if (!isBrowserFound)
                     {
-                        intent.SetDataAndType(uriAgain, "text/html");
+                        intent.SetDataAndType(uri, "text/html");
                         isBrowserFound = FindBrowser(intent);
                     }
                     if (!isBrowserFound)
                     {
-                        intent.SetDataAndType(uriAgain, "multipart/related");
+                        intent.SetDataAndType(uri, "multipart/related");
                         isBrowserFound = FindBrowser(intent);
                     }
                     if (!isBrowserFound)
                     {
-                        intent.SetData(uriAgain);
+                        intent.SetData(uri);
                         isBrowserFound = FindBrowser(intent);
                     }
                 }
                 else
                 {
-                    intent.SetData(uriAgain);
+                    intent.SetData(uri);
                     if (Application.Context.PackageManager.QueryIntentActivities(intent, 0).Count > 0)
                     {
                         isBrowserFound = true;

@@ -73,18 +73,18 @@ namespace XamExCommon.Droid.UI.Controls.MaskedInput
                 editText.Text = mdAndroidMaskedInput.Text;
                 SetError(mdAndroidMaskedInput.ErrorText);
 
-                var d = this.Resources.DisplayMetrics.Density;
+                var density = this.Resources.DisplayMetrics.Density;
 
                 var frameLayout = (ViewGroup)textInputLayout.GetChildAt(1);
                 var frameLayoutParams = (LinearLayout.LayoutParams)frameLayout.LayoutParameters;
 
-                frameLayout.SetPadding(frameLayout.PaddingLeft, (int)(5 * d), frameLayout.PaddingRight, (int)(0 * d));
+                frameLayout.SetPadding(frameLayout.PaddingLeft, (int)(5 * density), frameLayout.PaddingRight, (int)(0 * density));
                 frameLayout.LayoutParameters = frameLayoutParams;
 
-                var params1 = (LinearLayout.LayoutParams)((ViewGroup)editText.Parent).LayoutParameters;
+                var editTextFrameLayoutParams = (LinearLayout.LayoutParams)((ViewGroup)editText.Parent).LayoutParameters;
 
-                params1.SetMargins(0, (int)(3 * d), 0, (int)(-12 * d)); //int left, int top, int right, int bottom
-                ((ViewGroup)editText.Parent).LayoutParameters = params1;
+                editTextFrameLayoutParams.SetMargins(0, (int)(3 * density), 0, (int)(-12 * density)); //int left, int top, int right, int bottom
+                ((ViewGroup)editText.Parent).LayoutParameters = editTextFrameLayoutParams;
                 
                 SetEnabled(mdAndroidMaskedInput.IsEnabled);
                 ReloadAndroidBackground();
@@ -191,12 +191,12 @@ namespace XamExCommon.Droid.UI.Controls.MaskedInput
 
             var physicalHeight = bottom - top;
 
-            var renderer = Control;
+            var textInput = Control;
 
-            renderer.Measure(MeasureSpec.MakeMeasureSpec(right - left, MeasureSpecMode.Exactly),
+            textInput.Measure(MeasureSpec.MakeMeasureSpec(right - left, MeasureSpecMode.Exactly),
                        MeasureSpec.MakeMeasureSpec(physicalHeight, MeasureSpecMode.AtMost));
 
-            renderer.Layout(0, 0, right - left, physicalHeight);
+            textInput.Layout(0, 0, right - left, physicalHeight);
         }
 
         void SetErrorColor(Xamarin.Forms.Color color)

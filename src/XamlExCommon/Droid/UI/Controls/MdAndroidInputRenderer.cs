@@ -197,9 +197,9 @@ namespace XamlExCommon.Droid.UI.Controls
         {
             int[] colors = { mdAndroidInput.ColorControllActivated.ToAndroid().ToArgb(),
                                 mdAndroidInput.ColorControllNormal.ToAndroid().ToArgb()};
-            var sl = new ColorStateList(new int[][] { new int[] { Android.Resource.Attribute.StateFocused, }, new int[] { } }, colors);
+            var colorStates = new ColorStateList(new int[][] { new int[] { Android.Resource.Attribute.StateFocused, }, new int[] { } }, colors);
 
-            ViewCompat.SetBackgroundTintList(editText, sl);
+            ViewCompat.SetBackgroundTintList(editText, colorStates);
         }
 
         protected override TextInputLayout CreateNativeControl()
