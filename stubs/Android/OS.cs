@@ -29,6 +29,7 @@ namespace Android.OS
 {
     public enum BuildVersionCodes
     {
+        Lollipop = 21,
         Tiramisu = 33
     }
 

@@ -56,7 +56,7 @@ namespace XamExCommon.Droid.UI.Controls
 
         void UpdateDrawable()
         {
-            if ((int)Build.VERSION.SdkInt >= 21)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
             {
                 Elevation = Element.Elevation;
             }

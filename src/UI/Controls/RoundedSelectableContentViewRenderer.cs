@@ -115,13 +115,12 @@ namespace XamExCommon.Droid.UI.Controls
         const int selectableItemBackground = 2130772094;
         void UpdateDrawable()
         {
-            if ((int)Build.VERSION.SdkInt >= 21)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
             {
                 Elevation = Element.Elevation;
-                var b = new RippleDrawable(
+                Background = new RippleDrawable(
                     ColorStateList.ValueOf(Color.Argb(127, 0, 0, 0)),
                     MakeBackground(Element.CornerRadius, Element.FillColor.ToAndroid(), Element.BorderColor.ToAndroid(), Element.BorderWidth), null);
-                Background = b;
             }
             else  // Preserve backwards compatibility with ripple drawables
             {

@@ -78,12 +78,11 @@ namespace XamExCommon.Droid.UI.Controls
 
         void UpdateDrawable()
         {
-            if ((int)Build.VERSION.SdkInt >= 21)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
             {
-                var b = new RippleDrawable(
+                Background = new RippleDrawable(
                     ColorStateList.ValueOf(Color.Argb(127, 0, 0, 0)),
                     MakeDrawable(Element.BackgroundColor.ToAndroid()), null);
-                Background = b;
             }
             else  // Preserve backwards compatibility with ripple drawables
             {
